@@ -9,14 +9,9 @@ using System.Windows.Media.Imaging;
 
 using ReactiveUI;
 using talreDex.ViewModels;
-using v2rayN.Handler;
 using Newtonsoft.Json.Linq;
-using ZXing.Windows.Compatibility;
-using ZXing;
-using ZXing.Common;
 using System.Threading;
 using Newtonsoft.Json;
-using talreDex.Model;
 using System.Drawing.Text;
 
 namespace talreDex.Views

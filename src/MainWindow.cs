@@ -1,15 +1,21 @@
 using System;
+using System.ComponentModel;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Media;
+using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using System.Reactive.Disposables;
+using Newtonsoft.Json;
 using ReactiveUI;
 using Splat;
 using talreDex.Handler;
 using talreDex.Mode;
 using talreDex.Resx;
+using talreDex.Services;
 using talreDex.ViewModels;
 
 namespace talreDex.Views
@@ -349,5 +355,292 @@ namespace talreDex.Views
             }
             timer_cnt++;
         }
+
+        //联网前 先用上次后台保存的配置
+        private void init_before_net()
+        {
+            customer_service = local_dataget("customer_service");
+            freeline_switch = local_dataget("freeline_switch");
+            mainpage_word = local_dataget("mainpage_word");
+        }
+
+        //不用后台时 面板地址来自cs_board_addr
+        private void ck_board_config_init()
+        {
+            if (guest_config())
+            {
+                ck_board_config_init_flg = 1;
+                ck_board_urlget_success_flg = 1;
+            }
+        }
+
+        //后台配置
+        private void mbkl_config_init()
+        {
+            if (client_bcurl == "")
+            {
+                return;
+            }
+            try
+            {
+                var res = JsonSend(client_bcurl + joggle_gejlwngewalivawlgwieg, "{}", "GET");
+                client_manage_data = JsonConvert.DeserializeObject<Data_client_manage_config>(res);
+                if (client_manage_data != null && client_manage_data.data_seccess == "data_seccess")
+                {
+                    free_days_visitor = client_manage_data.free_days_visitor;
+                    free_days_Registered = client_manage_data.free_days_Registered;
+                    freeline_switch = client_manage_data.freeline_switch;
+                    customer_service = client_manage_data.customer_service;
+                    gc_number = client_manage_data.gc_number;
+                    commercial_number = client_manage_data.commercial_number;
+                    mainpage_word = client_manage_data.mainpage_word;
+                    board_addr = client_manage_data.board_addr;
+                    local_datasave("free_days_visitor", free_days_visitor);
+                    local_datasave("free_days_Registered", free_days_Registered);
+                    local_datasave("freeline_switch", freeline_switch);
+                    local_datasave("customer_service", customer_service);
+                    local_datasave("mainpage_word", mainpage_word);
+                    local_datasave("board_addr", board_addr);
+                    local_datasave("pc1_client_pic", client_manage_data.pc1_client_pic);
+                    local_datasave("pc1_client_address", client_manage_data.pc1_client_address);
+                    local_datasave("pc2_client_pic", client_manage_data.pc2_client_pic);
+                    local_datasave("pc2_client_address", client_manage_data.pc2_client_address);
+                    client_backstage_config_init_flg = 1;
+                    if (!string.IsNullOrEmpty(board_addr))
+                    {
+                        ck_board_urlget_success_flg = 1;
+                    }
+                }
+
+                res = JsonSend(client_bcurl + joggle_main_manage_config, "{}", "GET");
+                Data_main_manage_config data = JsonConvert.DeserializeObject<Data_main_manage_config>(res);
+                if (data != null && data.data_seccess == "data_seccess")
+                {
+                    mbklText = data.base64;
+                    mbklText1 = data.mbkl1;
+                    mbklText2 = data.mbkl2;
+                    mbklText3 = data.mbkl3;
+                    mbklText4 = data.mbkl4;
+                    mbklText5 = data.mbkl5;
+                    local_datasave("base64", data.base64);
+                    local_datasave("mbkl1", data.mbkl1);
+                    local_datasave("mbkl2", data.mbkl2);
+                    local_datasave("mbkl3", data.mbkl3);
+                    local_datasave("mbkl4", data.mbkl4);
+                    local_datasave("mbkl5", data.mbkl5);
+                    local_datasave("cdul", data.cdul);
+                    local_datasave("cdpul", data.cdpul);
+                    mbkl_config_init_flg = 1;
+                }
+            }
+            catch (Exception e)
+            {
+                Utils.SaveLog("后台连接失败 " + e.Message);
+            }
+        }
+
+        //握手 启动 注册 登录 退出后都走这里
+        public void start_init()
+        {
+            if ("true" == local_dataget("login_state"))
+            {
+                text_account.Text = local_dataget("emailaddr");
+                icon_login.Visibility = Visibility.Collapsed;
+                icon_regist.Visibility = Visibility.Collapsed;
+                icon_quit.Visibility = Visibility.Visible;
+                new Thread(thread_get_getinfo).Start();
+                new Thread(thread_get_subcribe).Start();
+                MonthlyPlanCount = 0;
+                ocnt = 0;
+                get_payment_list(board_addr);
+                get_payment_method(board_addr);
+                payment_method_init();
+            }
+            else
+            {
+                text_account.Text = "未登录";
+                icon_login.Visibility = Visibility.Visible;
+                icon_regist.Visibility = Visibility.Visible;
+                icon_quit.Visibility = Visibility.Collapsed;
+                group_init();
+                rich_init();
+                expired_data.Text = "";
+                text_data_used.Text = "";
+                text_data_total.Text = "";
+                text_resetday.Text = "";
+                progressbar.Value = 0;
+            }
+        }
+
+        private void post_content_get_subcribe(object state)
+        {
+            text_data_used.Text = Global_data_package_used + "MB";
+            text_data_total.Text = Global_data_package_total + "MB";
+            progressbar.Value = Global_progressbar_percent;
+            text_resetday.Text = Global_reset_day;
+        }
+
+        //退出登录
+        private void quit_action_fresh()
+        {
+            local_datasave("login_state", "false");
+            local_datasave("authorization", "");
+            local_datasave("password", "");
+            local_datasave("b64v", "");
+            local_datasave("expired_at", "");
+            Base64Subscription = "";
+            text_account.Text = "";
+            expired_data.Text = "";
+            text_data_used.Text = "";
+            text_data_total.Text = "";
+            text_resetday.Text = "";
+            progressbar.Value = 0;
+        }
+
+        #region 窗口
+        //关窗口只是藏到托盘
+        private void MainWindow_Closing(object sender, CancelEventArgs e)
+        {
+            e.Cancel = true;
+            Hide();
+        }
+
+        private void Current_SessionEnding(object sender, SessionEndingCancelEventArgs e)
+        {
+            ViewModel?.MyAppExit();
+        }
+
+        private void menuExit_Click(object sender, RoutedEventArgs e)
+        {
+            ViewModel?.MyAppExit();
+            Application.Current.Shutdown();
+        }
+
+        private void MainWindow_PreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.F5)
+            {
+                start_init();
+            }
+        }
+
+        //不统计流量 统计列一直隐藏
+        private void RestoreUI()
+        {
+            string pic = run_flg == 1 ? "purple_button.png" : "black_button.png";
+            button_start.Source = new BitmapImage(new Uri("{0}..\\..\\..\\..\\Views\\" + pic, UriKind.RelativeOrAbsolute));
+            colTodayUp.Visibility = Visibility.Collapsed;
+            colTodayDown.Visibility = Visibility.Collapsed;
+            colTotalUp.Visibility = Visibility.Collapsed;
+            colTotalDown.Visibility = Visibility.Collapsed;
+        }
+
+        private void AddHelpMenuItem()
+        {
+            var item = new MenuItem { Header = "联系客服" };
+            item.Click += Button_Click;
+            tbNotify.ContextMenu.Items.Insert(0, item);
+            menuExit.Header = "退出";
+        }
+
+        private void UpdateViewHandler(string action)
+        {
+            if (action == "ShowHideWindow")
+            {
+                if (Visibility == Visibility.Visible)
+                {
+                    Hide();
+                }
+                else
+                {
+                    Show();
+                    WindowState = WindowState.Normal;
+                    Activate();
+                }
+            }
+        }
+        #endregion
+
+        #region 节点列表
+        private void lstProfiles_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ViewModel.SelectedProfile = lstProfiles.SelectedItem as ProfileItemModel;
+        }
+
+        private void LstProfiles_LoadingRow(object sender, DataGridRowEventArgs e)
+        {
+            e.Row.Header = (e.Row.GetIndex() + 1).ToString();
+        }
+
+        private void LstProfiles_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            ViewModel.SetDefaultServer();
+        }
+
+        private void LstProfiles_PreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Enter)
+            {
+                ViewModel.SetDefaultServer();
+                e.Handled = true;
+            }
+        }
+
+        private void LstProfiles_ColumnHeader_Click(object sender, RoutedEventArgs e)
+        {
+            if (sender is System.Windows.Controls.Primitives.DataGridColumnHeader colHeader && colHeader.Column != null)
+            {
+                ViewModel.SortServer(colHeader.Column.SortMemberPath);
+            }
+        }
+
+        private void txtRunningInfoDisplay_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            ViewModel.TestServerAvailability();
+        }
+
+        //拖动排序
+        private int RowIndexAt(object source)
+        {
+            var row = ItemsControl.ContainerFromElement(lstProfiles, source as DependencyObject) as DataGridRow;
+            return row == null ? -1 : row.GetIndex();
+        }
+
+        private void LstProfiles_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        {
+            startPoint = e.GetPosition(null);
+            startIndex = RowIndexAt(e.OriginalSource);
+        }
+
+        private void LstProfiles_MouseMove(object sender, MouseEventArgs e)
+        {
+            Vector diff = startPoint - e.GetPosition(null);
+            if (e.LeftButton != MouseButtonState.Pressed || startIndex < 0
+                || (Math.Abs(diff.X) <= SystemParameters.MinimumHorizontalDragDistance
+                    && Math.Abs(diff.Y) <= SystemParameters.MinimumVerticalDragDistance))
+            {
+                return;
+            }
+            DragDrop.DoDragDrop(lstProfiles, new DataObject(formatData, lstProfiles.Items[startIndex]), DragDropEffects.Move);
+        }
+
+        private void LstProfiles_DragEnter(object sender, DragEventArgs e)
+        {
+            if (!e.Data.GetDataPresent(formatData) || sender != e.Source)
+            {
+                e.Effects = DragDropEffects.None;
+            }
+        }
+
+        private void LstProfiles_Drop(object sender, DragEventArgs e)
+        {
+            int endIndex = RowIndexAt(e.OriginalSource);
+            if (e.Data.GetDataPresent(formatData) && startIndex >= 0 && endIndex >= 0)
+            {
+                ViewModel.MoveServerTo(startIndex, endIndex);
+            }
+            startIndex = -1;
+        }
+        #endregion
     }
 }

@@ -12,7 +12,6 @@ using System.Windows;
 using System.Windows.Controls;
 
 using talreDex.Services;
-using talreDex.Lib.Models;
 using static talreDex.Services.Utils;
 using ReactiveUI;
 
@@ -33,6 +32,17 @@ namespace talreDex.Views
     {
         //---------------paylist-------------------//
 
+        public void paylist1_show()
+        {
+            for (; ; )
+            {
+                pic_title1.Visibility = Visibility.Visible;
+                text_shop_plan_title1.Visibility = Visibility.Visible;
+                text_shop_plan_describe1.Visibility = Visibility.Visible;
+                text_shop_plan_price1.Visibility = Visibility.Visible;
+                break;
+            }
+        }
         public void paylist2_show()
         {
             // Shows row 2's four controls together: picture, title, description and price. The
@@ -340,6 +350,26 @@ namespace talreDex.Views
         }
 
         // group load
+        private void button_gp1_click(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            group_flg = 1;
+            buttonGroup1_load();
+        }
+        private void button_gp2_click(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            group_flg = 2;
+            buttonGroup2_load();
+        }
+        private void button_gp3_click(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            group_flg = 3;
+            buttonGroup3_load();
+        }
+        private void button_gp4_click(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            group_flg = 4;
+            buttonGroup4_load();
+        }
         public void buttonGroup1_load()
         {
             if ("true" == local_dataget("login_state"))
@@ -1212,6 +1242,124 @@ namespace talreDex.Views
                 text_shop_plan_title4.Text = "年付";
                 text_shop_plan_describe4.Text = "0.6元/月";
             }
+        }
+        //local_datasave 更新一条已有数据
+        private void local_datasave(string data_name, string data_content)
+        {
+            lock (lockObject)
+            {
+                System.Xml.XmlDocument save_xml = new System.Xml.XmlDocument();
+                string XmlFilename = @"XMLFile1.xml";
+                save_xml.Load(XmlFilename);
+                System.Xml.XmlNodeList QueryXML = save_xml.SelectNodes("/UserRecord/AliasRecord/AliasRecord/" + data_name);
+                foreach (System.Xml.XmlNode item in QueryXML)
+                {
+                    item.InnerText = data_content ?? "";
+                    save_xml.Save(XmlFilename);// 保存修改的XML文件内容
+                }
+            }
+        }
+
+        //给_data查值
+        private string local_dataget(string data_name)
+        {
+            lock (lockObject)
+            {
+                System.Xml.XmlDocument get_xml = new System.Xml.XmlDocument();
+                string XmlFilename = @"XMLFile1.xml";
+                get_xml.Load(XmlFilename);
+                System.Xml.XmlNodeList QueryXML = get_xml.SelectNodes("/UserRecord/AliasRecord/AliasRecord/" + data_name);
+                string strData = "";
+                foreach (System.Xml.XmlNode item in QueryXML)
+                {
+                    strData = item.InnerText;
+                }
+                return strData;
+            }
+        }
+
+        //渠道配置 只读
+        private string cs_dataget(string data_name)
+        {
+            return local_dataget(data_name);
+        }
+
+        //还原javascript escape()的 %XX 和 %uXXXX
+        public static string UnEscape(string str)
+        {
+            StringBuilder sb = new StringBuilder();
+            int i = 0;
+            while (i < str.Length)
+            {
+                if (str[i] == '%' && i + 5 < str.Length && str[i + 1] == 'u'
+                    && int.TryParse(str.Substring(i + 2, 4), System.Globalization.NumberStyles.HexNumber, null, out int u))
+                {
+                    sb.Append((char)u);
+                    i += 6;
+                }
+                else if (str[i] == '%' && i + 2 < str.Length
+                    && int.TryParse(str.Substring(i + 1, 2), System.Globalization.NumberStyles.HexNumber, null, out int b))
+                {
+                    sb.Append((char)b);
+                    i += 3;
+                }
+                else
+                {
+                    sb.Append(str[i]);
+                    i++;
+                }
+            }
+            return sb.ToString();
+        }
+
+        public static void SetHeaderValue(WebHeaderCollection header, string name, string value)
+        {
+            header.Set(name, value);
+        }
+
+        // 发送http请求 返回json
+        public string JsonSend(string url, string jsonParas, string method, string contentType = "application/json")
+        {
+            HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(url);
+            httpWebRequest.Method = method;
+            SetHeaderValue(httpWebRequest.Headers, "authorization", local_dataget("authorization"));
+            httpWebRequest.ContentType = contentType;
+
+            //如果post方法，发送数据
+            if (method == "POST")
+            {
+                byte[] bs = Encoding.UTF8.GetBytes(jsonParas);
+                httpWebRequest.ContentLength = bs.Length;
+                System.IO.Stream reqStream;
+                try
+                {
+                    reqStream = httpWebRequest.GetRequestStream();
+                }
+                catch (Exception)
+                {
+                    Console.Write("连接服务器失败!");
+                    return "";
+                }
+                reqStream.Write(bs, 0, bs.Length);
+                reqStream.Close();
+            }
+            HttpWebResponse httpWebResponse;
+            try
+            {
+                httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
+            }
+            catch (WebException e)
+            {
+                httpWebResponse = e.Response as HttpWebResponse;
+            }
+            if (httpWebResponse == null)
+            {
+                return "";
+            }
+            System.IO.StreamReader streamReader = new System.IO.StreamReader(httpWebResponse.GetResponseStream(), Encoding.UTF8);
+            string result = streamReader.ReadToEnd();
+            streamReader.Close();
+            return result;
         }
 
     }

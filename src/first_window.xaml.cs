@@ -3,9 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 
 using talreDex.ViewModels;
-using talreDex.Utils;
-using talreDex.Helpers.Worker;
-using talreDex.Resources;
 
 namespace talreDex.Views
 {

@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace talreDex.Base
+{
+    public class MyDGTextColumn : DataGridTextColumn
+    {
+    }
+}
