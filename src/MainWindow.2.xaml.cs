@@ -27,16 +27,29 @@ namespace talreDex.Views
             icon_text3.Text = local_dataget("pay_method_name3");
             icon_text4.Text = local_dataget("pay_method_name4");
 
-            // All four icons are loaded whether or not their method is shown, so every icon key is
-            // read even for hidden slots.
-            BitmapImage logo = new BitmapImage(new Uri(local_dataget("pay_method_icon1"), UriKind.RelativeOrAbsolute));
-            icon_pay1.Source = logo;
-            logo = new BitmapImage(new Uri(local_dataget("pay_method_icon2"), UriKind.RelativeOrAbsolute));
-            icon_pay2.Source = logo;
-            logo = new BitmapImage(new Uri(local_dataget("pay_method_icon3"), UriKind.RelativeOrAbsolute));
-            icon_pay3.Source = logo;
-            logo = new BitmapImage(new Uri(local_dataget("pay_method_icon4"), UriKind.RelativeOrAbsolute));
-            icon_pay4.Source = logo;
+            // An icon is loaded only when its value is set: an empty slot would resolve to the
+            // application's root, which cannot be loaded.
+            BitmapImage logo;
+            if (local_dataget("pay_method_icon1") != "")
+            {
+                logo = new BitmapImage(new Uri(local_dataget("pay_method_icon1"), UriKind.RelativeOrAbsolute));
+                icon_pay1.Source = logo;
+            }
+            if (local_dataget("pay_method_icon2") != "")
+            {
+                logo = new BitmapImage(new Uri(local_dataget("pay_method_icon2"), UriKind.RelativeOrAbsolute));
+                icon_pay2.Source = logo;
+            }
+            if (local_dataget("pay_method_icon3") != "")
+            {
+                logo = new BitmapImage(new Uri(local_dataget("pay_method_icon3"), UriKind.RelativeOrAbsolute));
+                icon_pay3.Source = logo;
+            }
+            if (local_dataget("pay_method_icon4") != "")
+            {
+                logo = new BitmapImage(new Uri(local_dataget("pay_method_icon4"), UriKind.RelativeOrAbsolute));
+                icon_pay4.Source = logo;
+            }
 
             int pay_method_cnt = 0;
             // An empty "pay_method_cnt" counts as zero. Any other value must parse as an integer,

@@ -842,12 +842,12 @@ namespace talreDex.Views
             {
                 return string.Empty;
             }
-            text = Regex.Replace(text, @"[//s]{2,}", " ");
+            text = Regex.Replace(text, @"[\s]{2,}", " ");
             // br and p tags become the two characters '/' and 'n', not a newline character.
             // get_payment_list removes them again.
-            text = Regex.Replace(text, @"(<[b|B][r|R]/*>)+|(<[p|P](.|//n)*?>)", "/n");
-            text = Regex.Replace(text, @"( //s*&[n|N][b|B][s|S][p|P];//s*)+", " ");
-            text = Regex.Replace(text, @"<(.|//n)*?>", string.Empty);
+            text = Regex.Replace(text, @"(<[b|B][r|R]/*>)+|(<[p|P](.|\n)*?>)", "/n");
+            text = Regex.Replace(text, @"( \s*&[n|N][b|B][s|S][p|P];\s*)+", " ");
+            text = Regex.Replace(text, @"<(.|\n)*?>", string.Empty);
             // Each single quote is doubled, so "it's" becomes "it''s" in the displayed text.
             text = text.Replace("'", "''");
             return text;

@@ -134,10 +134,7 @@ namespace talreDex.ViewModels
 
         private void ClearProxy()
         {
-            if (_connected)
-            {
-                SysProxyHandle.ResetProxy();
-            }
+            SysProxyHandle.ResetProxy();
             _coreHandler.Stop();
             _connected = false;
             _runningProfile = null;
