@@ -7,7 +7,7 @@ using talreDex.Mode;
 
 namespace talreDex.Handler
 {
-    //代理核心: 写config.json 再启动 run -c config.json
+    //代理核心: 在coreConfig目录写config.json 再启动 run -c config.json
     public class CoreHandler
     {
         public const int SocksPort = 10808;
@@ -133,7 +133,9 @@ namespace talreDex.Handler
             }
             try
             {
-                string dir = Path.GetDirectoryName(corePath);
+                //放在子目录 不和exe旁边程序自己的config.json冲突
+                string dir = Path.Combine(Path.GetDirectoryName(corePath), "coreConfig");
+                Directory.CreateDirectory(dir);
                 File.WriteAllText(Path.Combine(dir, "config.json"), GenerateConfig(node));
                 _process = Process.Start(new ProcessStartInfo(corePath, "run -c config.json")
                 {
