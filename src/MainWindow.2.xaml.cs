@@ -29,26 +29,14 @@ namespace talreDex.Views
 
             // An icon is loaded only when its value is set: an empty slot would resolve to the
             // application's root, which cannot be loaded.
-            BitmapImage logo;
-            if (local_dataget("pay_method_icon1") != "")
+            System.Windows.Controls.Image[] icons = { icon_pay1, icon_pay2, icon_pay3, icon_pay4 };
+            for (int i = 0; i < icons.Length; i++)
             {
-                logo = new BitmapImage(new Uri(local_dataget("pay_method_icon1"), UriKind.RelativeOrAbsolute));
-                icon_pay1.Source = logo;
-            }
-            if (local_dataget("pay_method_icon2") != "")
-            {
-                logo = new BitmapImage(new Uri(local_dataget("pay_method_icon2"), UriKind.RelativeOrAbsolute));
-                icon_pay2.Source = logo;
-            }
-            if (local_dataget("pay_method_icon3") != "")
-            {
-                logo = new BitmapImage(new Uri(local_dataget("pay_method_icon3"), UriKind.RelativeOrAbsolute));
-                icon_pay3.Source = logo;
-            }
-            if (local_dataget("pay_method_icon4") != "")
-            {
-                logo = new BitmapImage(new Uri(local_dataget("pay_method_icon4"), UriKind.RelativeOrAbsolute));
-                icon_pay4.Source = logo;
+                string iconurl = local_dataget("pay_method_icon" + (i + 1));
+                if (iconurl != "")
+                {
+                    icons[i].Source = new BitmapImage(new Uri(iconurl, UriKind.RelativeOrAbsolute));
+                }
             }
 
             int pay_method_cnt = 0;

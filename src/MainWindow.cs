@@ -406,7 +406,7 @@ namespace talreDex.Views
                     local_datasave("pc2_client_pic", client_manage_data.pc2_client_pic);
                     local_datasave("pc2_client_address", client_manage_data.pc2_client_address);
                     client_backstage_config_init_flg = 1;
-                    if (!string.IsNullOrEmpty(board_addr))
+                    if (!Utils.isEmpty(board_addr))
                     {
                         ck_board_urlget_success_flg = 1;
                     }
@@ -464,11 +464,7 @@ namespace talreDex.Views
                 icon_quit.Visibility = Visibility.Collapsed;
                 group_init();
                 rich_init();
-                expired_data.Text = "";
-                text_data_used.Text = "";
-                text_data_total.Text = "";
-                text_resetday.Text = "";
-                progressbar.Value = 0;
+                account_labels_clear();
             }
         }
 
@@ -490,6 +486,12 @@ namespace talreDex.Views
             local_datasave("expired_at", "");
             Base64Subscription = "";
             text_account.Text = "";
+            account_labels_clear();
+        }
+
+        //到期时间和流量清空
+        private void account_labels_clear()
+        {
             expired_data.Text = "";
             text_data_used.Text = "";
             text_data_total.Text = "";
