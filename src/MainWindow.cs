@@ -175,6 +175,7 @@ namespace talreDex.Views
             lstProfiles.PreviewKeyDown += LstProfiles_PreviewKeyDown;
             lstProfiles.SelectionChanged += lstProfiles_SelectionChanged;
             lstProfiles.LoadingRow += LstProfiles_LoadingRow;
+            lstProfiles.CanUserSortColumns = false;
             if (_config.uiItem.enableDragDropSort)
             {
                 lstProfiles.AllowDrop = true;
@@ -452,6 +453,7 @@ namespace talreDex.Views
                 new Thread(thread_get_subcribe).Start();
                 MonthlyPlanCount = 0;
                 ocnt = 0;
+                group_flg = 1;
                 get_payment_list(board_addr);
                 get_payment_method(board_addr);
                 payment_method_init();
@@ -487,6 +489,8 @@ namespace talreDex.Views
             Base64Subscription = "";
             text_account.Text = "";
             account_labels_clear();
+            run_flg = 0;
+            RestoreUI();
         }
 
         //到期时间和流量清空
@@ -541,6 +545,7 @@ namespace talreDex.Views
         {
             var item = new MenuItem { Header = "联系客服" };
             item.Click += Button_Click;
+            item.SetBinding(VisibilityProperty, new System.Windows.Data.Binding("Visibility") { Source = button_customer });
             tbNotify.ContextMenu.Items.Insert(0, item);
             menuExit.Header = "退出";
         }

@@ -1,6 +1,8 @@
 // Stand-in for the MaterialDesignThemes package (not served here): Snackbar and its message queue, with only what talreDex calls.
 using System;
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 using System.Windows.Threading;
 
 namespace MaterialDesignThemes.Wpf
@@ -52,9 +54,21 @@ namespace MaterialDesignThemes.Wpf
 
     public class Snackbar : ContentControl
     {
+        // Drawn above the window's other controls, at the bottom, white on a dark border.
         public Snackbar()
         {
             Visibility = System.Windows.Visibility.Collapsed;
+            Panel.SetZIndex(this, int.MaxValue);
+            HorizontalAlignment = HorizontalAlignment.Center;
+            VerticalAlignment = VerticalAlignment.Bottom;
+            Margin = new Thickness(0, 0, 0, 24);
+            Foreground = Brushes.White;
+            var border = new FrameworkElementFactory(typeof(Border));
+            border.SetValue(Border.BackgroundProperty, new SolidColorBrush(Color.FromArgb(0xE6, 0x32, 0x32, 0x32)));
+            border.SetValue(Border.CornerRadiusProperty, new CornerRadius(4));
+            border.SetValue(Border.PaddingProperty, new Thickness(16, 8, 16, 8));
+            border.AppendChild(new FrameworkElementFactory(typeof(ContentPresenter)));
+            Template = new ControlTemplate(typeof(Snackbar)) { VisualTree = border };
             MessageQueue = new SnackbarMessageQueue(TimeSpan.FromSeconds(3)) { Owner = this };
         }
 
