@@ -253,15 +253,15 @@ namespace talreDex.Views
         {
             if (local_dataget("adc2") == "pc1")
             {
-                System.Diagnostics.Process.Start(new ProcessStartInfo(local_dataget("pc1_clien").Replace("|", "&")) { UseShellExecute = true });
+                System.Diagnostics.Process.Start(new ProcessStartInfo(local_dataget("pc1_client_address").Replace("|", "&")) { UseShellExecute = true });
             }
             if (local_dataget("adc2") == "pc2")
             {
-                System.Diagnostics.Process.Start(new ProcessStartInfo(local_dataget("client_address").Replace("|", "&")) { UseShellExecute = true });
+                System.Diagnostics.Process.Start(new ProcessStartInfo(local_dataget("pc2_client_address").Replace("|", "&")) { UseShellExecute = true });
             }
             if (local_dataget("adc2") == "pcm")
             {
-                System.Diagnostics.Process.Start(new ProcessStartInfo(DecodeText(UnEscape(local_dataget("cdu")))) { UseShellExecute = true });
+                System.Diagnostics.Process.Start(new ProcessStartInfo(DecodeText(UnEscape(local_dataget("cdul")))) { UseShellExecute = true });
             }
         }
         private void pic_click3(object sender, MouseButtonEventArgs e)
@@ -270,15 +270,15 @@ namespace talreDex.Views
 
             if (local_dataget("adc2") == "pc1")
             {
-                System.Diagnostics.Process.Start(new ProcessStartInfo(local_dataget("pc1_clien").Replace("|", "&")) { UseShellExecute = true });
+                System.Diagnostics.Process.Start(new ProcessStartInfo(local_dataget("pc1_client_address").Replace("|", "&")) { UseShellExecute = true });
             }
             if (local_dataget("adc2") == "pc2")
             {
-                System.Diagnostics.Process.Start(new ProcessStartInfo(local_dataget("client_address").Replace("|", "&")) { UseShellExecute = true });
+                System.Diagnostics.Process.Start(new ProcessStartInfo(local_dataget("pc2_client_address").Replace("|", "&")) { UseShellExecute = true });
             }
             if (local_dataget("adc2") == "pcm")
             {
-                System.Diagnostics.Process.Start(new ProcessStartInfo(DecodeText(UnEscape(local_dataget("cdu")))) { UseShellExecute = true });
+                System.Diagnostics.Process.Start(new ProcessStartInfo(DecodeText(UnEscape(local_dataget("cdul")))) { UseShellExecute = true });
             }
         }
         private void clientad_click3(object sender, MouseButtonEventArgs e)

@@ -166,7 +166,7 @@ namespace talreDex.Views
             node_choice = AddToLayout(new Canvas(), "node_choice");
             node_choice.MouseLeftButtonDown += node_choice_click;
             txtRunningServerDisplay = AddToLayout(new TextBox(), "txtRunningServerDisplay");
-            txtRunningServerDisplay.MouseLeftButtonDown += txtRunningServerDisplay_click;
+            txtRunningServerDisplay.AddHandler(UIElement.MouseLeftButtonDownEvent, new MouseButtonEventHandler(txtRunningServerDisplay_click), true);
             button_choice = AddToLayout(new Button(), "button_choice");
             button_choice.Click += button_choice_Click;
             txtRunningInfoDisplay = AddToLayout(new TextBlock(), "txtRunningInfoDisplay");

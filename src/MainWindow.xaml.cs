@@ -143,10 +143,10 @@ namespace talreDex.Views
                     try
                     {
                         text_shop_plan_title1.Text = "月付";
-                        int at = 0;
-                        // Prices are whole numbers in hundredths of the displayed 元 unit. Integer
-                        // division truncates, so "2999" shows as 29元.
-                        at = int.Parse(GP.month_price) / 100;
+                        decimal at = 0;
+                        // Prices are whole numbers in hundredths of the displayed 元 unit, so "2999"
+                        // shows as 29.99元.
+                        at = decimal.Parse(GP.month_price) / 100;
                         text_shop_plan_price1.Text = at.ToString() + "元";
 
                         float ff;
@@ -176,8 +176,8 @@ namespace talreDex.Views
                     try
                     {
                         text_shop_plan_title2.Text = "季付";
-                        int a = 0;
-                        a = int.Parse(GP.quarter_price) / 100;
+                        decimal a = 0;
+                        a = decimal.Parse(GP.quarter_price) / 100;
                         text_shop_plan_price2.Text = a.ToString() + "元";
 
                         float ff;
@@ -201,8 +201,8 @@ namespace talreDex.Views
                     try
                     {
                         text_shop_plan_title3.Text = "半年付";
-                        int a = 0;
-                        a = int.Parse(GP.half_year_price) / 100;
+                        decimal a = 0;
+                        a = decimal.Parse(GP.half_year_price) / 100;
                         text_shop_plan_price3.Text = a.ToString() + "元";
 
                         float ff;
@@ -227,8 +227,8 @@ namespace talreDex.Views
                     try
                     {
                         text_shop_plan_title4.Text = "年付";
-                        int a = 0;
-                        a = int.Parse(GP.year_price) / 100;
+                        decimal a = 0;
+                        a = decimal.Parse(GP.year_price) / 100;
                         text_shop_plan_price4.Text = a.ToString() + "元";
 
                         float ff;
@@ -267,8 +267,8 @@ namespace talreDex.Views
                 try
                 {
                     text_shop_plan_title1.Text = OneTimePlan1.name;
-                    int at = 0;
-                    at = int.Parse(OneTimePlan1.onetime_price) / 100;
+                    decimal at = 0;
+                    at = decimal.Parse(OneTimePlan1.onetime_price) / 100;
                     text_shop_plan_price1.Text = at.ToString() + "元";
                     // One-time plans have no per-day price, so the description line is cleared.
                     text_shop_plan_describe1.Text = "";
@@ -291,8 +291,8 @@ namespace talreDex.Views
                 try
                 {
                     text_shop_plan_title2.Text = OneTimePlan2.name;
-                    int at = 0;
-                    at = int.Parse(OneTimePlan2.onetime_price) / 100;
+                    decimal at = 0;
+                    at = decimal.Parse(OneTimePlan2.onetime_price) / 100;
                     text_shop_plan_price2.Text = at.ToString() + "元";
                     text_shop_plan_describe2.Text = "";
                     local_datasave("Gp" + i + "_shoplan_content2", OneTimePlan2.content);
@@ -312,8 +312,8 @@ namespace talreDex.Views
                 try
                 {
                     text_shop_plan_title3.Text = OneTimePlan3.name;
-                    int at = 0;
-                    at = int.Parse(OneTimePlan3.onetime_price) / 100;
+                    decimal at = 0;
+                    at = decimal.Parse(OneTimePlan3.onetime_price) / 100;
                     text_shop_plan_price3.Text = at.ToString() + "元";
                     text_shop_plan_describe3.Text = "";
                     local_datasave("Gp" + i + "_shoplan_content3", OneTimePlan3.content);
@@ -333,8 +333,8 @@ namespace talreDex.Views
                 try
                 {
                     text_shop_plan_title4.Text = OneTimePlan4.name;
-                    int at = 0;
-                    at = int.Parse(OneTimePlan4.onetime_price) / 100;
+                    decimal at = 0;
+                    at = decimal.Parse(OneTimePlan4.onetime_price) / 100;
                     text_shop_plan_price4.Text = at.ToString() + "元";
                     text_shop_plan_describe4.Text = "";
                     local_datasave("Gp" + i + "_shoplan_content4", OneTimePlan4.content);
@@ -497,12 +497,12 @@ namespace talreDex.Views
             Dictionary<string, string> dic = new Dictionary<string, string>();
             string jss = JsonConvert.SerializeObject(dic);
 
-            // The request and deserialization sit outside the try, so their exceptions reach the
-            // caller. A failure inside the loop is only written to the console.
+            // The request sits outside the try, so its exceptions reach the caller. A failure
+            // inside the loop is only written to the console.
             var res = JsonSend(addr, jss, "GET", "application/json");
-            Data_fetch_payment_data data = JsonConvert.DeserializeObject<Data_fetch_payment_data>(res);
             try
             {
+                Data_fetch_payment_data data = JsonConvert.DeserializeObject<Data_fetch_payment_data>(res);
                 string plan_name1 = "";
                 string plan_name2 = "";
                 string plan_name3 = "";
@@ -667,12 +667,12 @@ namespace talreDex.Views
             string jss = JsonConvert.SerializeObject(dic);
 
             var res = JsonSend(addr, jss, "GET", "application/json");
-            Data_get_getinfo data = JsonConvert.DeserializeObject<Data_get_getinfo>(res);
 
             // A null or non-numeric expired_at makes long.Parse throw. The method then returns
             // false and leaves Globle_expired_data as it was.
             try
             {
+                Data_get_getinfo data = JsonConvert.DeserializeObject<Data_get_getinfo>(res);
                 // The epoch is shifted to local time first, so the stored date is the local
                 // calendar day of expiry.
                 System.DateTime dtStart = System.TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
@@ -712,10 +712,10 @@ namespace talreDex.Views
             string jss = JsonConvert.SerializeObject(dic);
 
             var res = JsonSend(addr, jss, "GET", "application/json");
-            pregist.Data_guest data = JsonConvert.DeserializeObject<pregist.Data_guest>(res);
 
             try
             {
+                pregist.Data_guest data = JsonConvert.DeserializeObject<pregist.Data_guest>(res);
                 local_datasave("isEmailVerify", data.Data.isEmailVerify);
                 local_datasave("is_email_verify", data.Data.is_email_verify);
                 // Both spellings of each flag are saved, and either recaptcha flag set to "1"
@@ -749,10 +749,10 @@ namespace talreDex.Views
             string jss = JsonConvert.SerializeObject(dic);
 
             var res = JsonSend(addr, jss, "GET", "application/json");
-            Data_get_subcribe data = JsonConvert.DeserializeObject<Data_get_subcribe>(res);
 
             try
             {
+                Data_get_subcribe data = JsonConvert.DeserializeObject<Data_get_subcribe>(res);
                 // The URL is stored before any parsing, so it is kept even when later steps fail.
                 Global_base64_vip = data.data.subscribe_url;
 
@@ -798,7 +798,7 @@ namespace talreDex.Views
                         // Downloads synchronously on the calling thread. The body is kept both in
                         // saved data under "b64v" and in Base64Subscription.
                         WebClient MyWebClient = new WebClient();
-                        MyWebClient.Credentials = CredentialCache.DefaultCredentials; // 获取或设置用于向Internet资源的请求进行身份验证的网络凭据
+                        MyWebClient.UseDefaultCredentials = false; // 不向订阅地址的主机发送本机的登录凭据
                         Byte[] pageData = MyWebClient.DownloadData(data.data.subscribe_url); //从指定网站下载数据
                         // On .NET 6, Encoding.Default is UTF-8, so the subscription body is
                         // decoded as UTF-8 whatever the system code page.
@@ -869,10 +869,10 @@ namespace talreDex.Views
 
             var res = JsonSend(addr, jss, "GET", "application/json");
 
-            Data_fetch_payment_method_data data = JsonConvert.DeserializeObject<Data_fetch_payment_method_data>(res);
 
             try
             {
+                Data_fetch_payment_method_data data = JsonConvert.DeserializeObject<Data_fetch_payment_method_data>(res);
                 int i = 0;
                 // Only the first four methods are kept, under suffixes 1–4. pay_method_cnt holds
                 // the full count, which can exceed 4.
@@ -959,10 +959,10 @@ namespace talreDex.Views
 
             var res = JsonSend(addr, jss, "POST", "application/json");
 
-            Data_checkout_order data = JsonConvert.DeserializeObject<Data_checkout_order>(res);
 
             try
             {
+                Data_checkout_order data = JsonConvert.DeserializeObject<Data_checkout_order>(res);
                 if (data.data != null)
                 {
                     // For AlipayF2F, the returned data is the QR content. It is saved under
@@ -1030,10 +1030,10 @@ namespace talreDex.Views
 
             var res = JsonSend(addr, jss, "POST", "application/json");
 
-            Data_create_order data = JsonConvert.DeserializeObject<Data_create_order>(res);
 
             try
             {
+                Data_create_order data = JsonConvert.DeserializeObject<Data_create_order>(res);
                 if (data.data != null)
                 {
                     // checkout_order reads this trade number, so an order must be created before
@@ -1083,10 +1083,10 @@ namespace talreDex.Views
             string jss = JsonConvert.SerializeObject(dic);
 
             var res = JsonSend(addr, jss, "POST", "application/json");
-            Data_cancer_order data = JsonConvert.DeserializeObject<Data_cancer_order>(res);
 
             try
             {
+                Data_cancer_order data = JsonConvert.DeserializeObject<Data_cancer_order>(res);
                 // Messages are compared as exact server strings.
                 if (data.message == "订单不存在")
                 {
@@ -1124,20 +1124,27 @@ namespace talreDex.Views
             string jss = JsonConvert.SerializeObject(dic);
 
             var res = JsonSend(addr, jss, "GET", "application/json");
-            // There is no try here, so a failed request or a null order list throws to the caller.
-            Root_Orderlist_DataItem data = JsonConvert.DeserializeObject<Root_Orderlist_DataItem>(res);
-            int i = 0;
-            foreach (Orderlist_DataItem orderitem in data.data)
+            // A failed request or a null order list is caught, and counts as no order found.
+            try
             {
-                i++;
-                // The first order with status "0" is saved for cancer_order, and later ones are
-                // ignored. False means none was found.
-                if (orderitem.status == "0")
+                Root_Orderlist_DataItem data = JsonConvert.DeserializeObject<Root_Orderlist_DataItem>(res);
+                int i = 0;
+                foreach (Orderlist_DataItem orderitem in data.data)
                 {
-                    local_datasave("trade_no_cancel", orderitem.trade_no);
-                    return true;
-                }
+                    i++;
+                    // The first order with status "0" is saved for cancer_order, and later ones are
+                    // ignored. False means none was found.
+                    if (orderitem.status == "0")
+                    {
+                        local_datasave("trade_no_cancel", orderitem.trade_no);
+                        return true;
+                    }
 
+                }
+            }
+            catch (Exception e)
+            {
+                System.Console.Write("连接服务器失败!");
             }
             return false;
         }

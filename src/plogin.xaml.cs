@@ -6,6 +6,7 @@ using Newtonsoft.Json;
 using System;
 using System.IO;
 using System.Text;
+using System.Security.Cryptography;
 using System.Net;
 using System.Collections.Generic;
 using System.Windows.Threading;
@@ -97,7 +98,7 @@ namespace talreDex.Views
         }
         public bool email_formate_check(string email)
         {
-            Regex tel = new Regex(@"^(\w)+(\.\w)*@(\w)+((\.\w+)+)$");
+            Regex tel = new Regex(@"^(\w)+(\.\w+)*@(\w)+([-.]\w+)*\.\w+$");
             if (tel.IsMatch(email))
             {
                 return true;
@@ -128,13 +129,13 @@ namespace talreDex.Views
             string data = JsonConvert.SerializeObject(requestDic);
 
             MainWindow.Data_login_config login_config = null;
-            login_config = JsonConvert.DeserializeObject<MainWindow.Data_login_config>(JsonSend(a, data, "POST", "application/json"));
 
 
             Console.Write("aaa!");
             //判断密码是否正确
             try
             {
+                login_config = JsonConvert.DeserializeObject<MainWindow.Data_login_config>(JsonSend(a, data, "POST", "application/json"));
                 if (login_config.message != null)
                 {
                    Console.Write("邮箱或密码错误!");
@@ -174,7 +175,7 @@ namespace talreDex.Views
 
                     local_datasave("authorization", login_config.data.auth_data);
                     local_datasave("emailaddr", email);
-                    local_datasave("password", password);
+                    local_datasave("password", Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(password), null, DataProtectionScope.CurrentUser)));
                     local_datasave("login_state", "true");
  
 

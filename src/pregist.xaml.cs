@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using System.Security.Cryptography;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -176,7 +177,7 @@ namespace talreDex.Views
 
         public bool email_formate_check(string email) 
         {
-            Regex reg = new Regex("^(\\w)+(\\.\\w)*@(\\w)+((\\.\\w+)+)$");
+            Regex reg = new Regex("^(\\w)+(\\.\\w+)*@(\\w)+([-.]\\w+)*\\.\\w+$");
             if (reg.IsMatch(email))
             {
                 return true;
@@ -406,7 +407,7 @@ namespace talreDex.Views
             string email_addr = regist_emailaddr.Text;
             string email_code = regist_emailcode.Text;
             string password = regist_password1.Text;
-            string invitecode = regist_invitecode.Text;
+            string invitecode = regist_invitecode.Text == "邀请码(选填)" ? "" : regist_invitecode.Text;
 
             if (email_addr == "" || email_code == "" || password == "")
             {
@@ -430,7 +431,7 @@ namespace talreDex.Views
                 {
                     local_datasave("authorization", newresult.Data.auth_data);
                     local_datasave("emailaddr", email_addr);
-                    local_datasave("password", password);
+                    local_datasave("password", Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(password), null, DataProtectionScope.CurrentUser)));
                     return true;
                 }
             }
@@ -508,9 +509,9 @@ namespace talreDex.Views
             string result = JsonSend(url, jsonstr, "POST");
 
 
-            Data_sendEmailVerify newresult = JsonConvert.DeserializeObject<Data_sendEmailVerify>(result)!;
             try
             {
+                Data_sendEmailVerify newresult = JsonConvert.DeserializeObject<Data_sendEmailVerify>(result)!;
                 if (newresult.data == "true")
                 {
                     local_datasave("googletocken", "");
@@ -551,10 +552,10 @@ namespace talreDex.Views
             string result = JsonSend(url, jsonstr, "GET");
 
 
-            Data_guest newresult = JsonConvert.DeserializeObject<Data_guest>(result)!;
 
             try
             {
+                Data_guest newresult = JsonConvert.DeserializeObject<Data_guest>(result)!;
 
                 //配置存入
                 local_datasave("isEmailVerify", newresult.Data.isEmailVerify);
@@ -676,7 +677,7 @@ namespace talreDex.Views
                 sendEmailVerify();
                 local_datasave("googletocken", "");
                 timer1.Interval = new TimeSpan(0, 0, 0, 1);   //1秒执行一次Tick方法
-                timer1.Tick += new EventHandler(timer1_Tick);
+                if (flg == 0) { flg = 1; timer1.Tick += new EventHandler(timer1_Tick); }
                 timer1.Start();
             }
             if (state == "regist")

@@ -22,16 +22,16 @@ namespace talreDex.Views
 
             string paylink = local_dataget("strCode");
             //生成二维码二进制流
-            QRCodeGenerator qrGenerator = new QRCodeGenerator();
+            using QRCodeGenerator qrGenerator = new QRCodeGenerator();
             // 产生二维码CreateQrCode方法的第二个参数是设置容错级别，可能的值有：7%, 15%, 25%, 30% 
-            QRCodeData qrCodeData = qrGenerator.CreateQrCode(paylink, QRCodeGenerator.ECCLevel.Q);
+            using QRCodeData qrCodeData = qrGenerator.CreateQrCode(paylink, QRCodeGenerator.ECCLevel.Q);
             //  创建 QRCode 对象，并设置生成的二维码图像的分辨率和质量 
-            QRCode qrcode = new QRCode(qrCodeData);
-            System.Drawing.Bitmap bitmap = qrcode.GetGraphic(5, System.Drawing.Color.Black, System.Drawing.Color.White, null, 15, 6, false);
+            using QRCode qrcode = new QRCode(qrCodeData);
+            using System.Drawing.Bitmap bitmap = qrcode.GetGraphic(5, System.Drawing.Color.Black, System.Drawing.Color.White, null, 15, 6, false);
 
             img_qr.Source = ToBitmapImage(bitmap);
 
-            int newint = int.Parse(local_dataget("pay_method_price_choice"))/100;
+            decimal newint = decimal.Parse(local_dataget("pay_method_price_choice"))/100;
             payprice.Text = "支付金额：￥ " + newint.ToString();
 
             string? iconurl = local_dataget("pay_method_icon_choice");
@@ -57,6 +57,7 @@ namespace talreDex.Views
             {
                 image.BeginInit();
                 ImageOriginal.Save(ms, ImageFormat.Png);
+                ms.Position = 0;
                 image.StreamSource = ms;
                 image.CacheOption = BitmapCacheOption.OnLoad;
                 image.EndInit();
