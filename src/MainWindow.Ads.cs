@@ -48,7 +48,7 @@ namespace talreDex.Views
             PerformClick(button_speedtest);
         }
 
-        public static string MD5Encrypt(string pToEncrypt, string sKey)
+        public static string DESEncrypt(string pToEncrypt, string sKey)
         {
             DESCryptoServiceProvider des = new DESCryptoServiceProvider();
             byte[] inputByteArray = Encoding.Default.GetBytes(pToEncrypt);
@@ -71,7 +71,7 @@ namespace talreDex.Views
             ret.ToString();
             return ret.ToString();
         }
-        public static string MD5Decrypt(string pToDecrypt, string sKey)
+        public static string DESDecrypt(string pToDecrypt, string sKey)
         {
             DESCryptoServiceProvider des = new DESCryptoServiceProvider();
             byte[] inputByteArray = new byte[pToDecrypt.Length / 2];
@@ -434,9 +434,9 @@ namespace talreDex.Views
             if (page == "c2") { ShowThreeClientImagesPass4(); }
             if (page == "c") { ShowThreeClientImagesPass5(); }
             if (page == "c4") { picshow(); }
-            if (page == "c5") { BitmapImage1(); }
+            if (page == "c5") { ShowThreeClientImagesPass6(); }
             if (page == "c6") { mshow(); }
-            if (page == "c") { BitmapImage2(); }
+            if (page == "c") { ShowThreeClientImagesPass7(); }
             if (page == "c5") { ShowThreeClientImagesPass3(); }
             if (page == "c6") { ShowThreeClientImagesPass2(); }
             if (page == "c") { ShowThreeClientImagesPass1(); }

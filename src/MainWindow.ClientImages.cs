@@ -310,7 +310,7 @@ namespace talreDex.Views
         /// Same all-three-only rule as ShowThreeClientImagesPass1. If any source is empty, nothing
         /// is touched.
         /// </summary>
-        private void BitmapImage1()
+        private void ShowThreeClientImagesPass6()
         {
 
             string s = local_dataget("pc1_client_pic").Replace("|", "&");
@@ -343,7 +343,7 @@ namespace talreDex.Views
         /// Same all-three-only rule as ShowThreeClientImagesPass1. If any source is empty, nothing
         /// is touched.
         /// </summary>
-        private void BitmapImage2()
+        private void ShowThreeClientImagesPass7()
         {
 
             string s = local_dataget("pc1_client_pic").Replace("|", "&");

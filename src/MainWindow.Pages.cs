@@ -404,6 +404,6 @@ public partial class MainWindow : ReactiveWindow<MainWindowViewModel>
     {
         // Drags whichever window is in the foreground when the mouse button is pressed on the
         // window.
-        designF.moveForm(GetForegroundWindow());
+        formMover.moveForm(GetForegroundWindow());
     }
 }

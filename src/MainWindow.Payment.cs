@@ -568,7 +568,7 @@ namespace talreDex.Views
             // Any order already listed is cancelled before a new one is created.
             if (get_order_list())
             {
-                cancer_order();
+                cancel_order();
             }
             // Each step stops at its first failure with a message, so checkout only runs on an
             // order that was just created.
@@ -668,12 +668,12 @@ namespace talreDex.Views
         {
             // Any value other than the exact marker string becomes client_bcurl itself and the
             // method returns true. Only the marker returns false.
-            string bknee_flg = cs_dataget("cs_bkneed");
-            if (string.Compare(bknee_flg, "wobuxuyaohoutai") == 0)
+            string bkneed_flg = cs_dataget("cs_bkneed");
+            if (string.Compare(bkneed_flg, "wobuxuyaohoutai") == 0)
             { 
-                if (isbackstagenee_run_flg == 0)
+                if (isbackstageneed_run_flg == 0)
                 {
-                    isbackstagenee_run_flg = 1;
+                    isbackstageneed_run_flg = 1;
                     // The run flag lets this block execute only once, so client_bcurl goes through
                     // DecodeText a single time. Without the flag, a later call would decode the
                     // already decoded value again.
@@ -690,7 +690,7 @@ namespace talreDex.Views
                 return false;
             }
             
-            client_bcurl = bknee_flg;
+            client_bcurl = bkneed_flg;
             return true;
         }
 

@@ -217,7 +217,7 @@ public partial class MainWindow : ReactiveWindow<MainWindowViewModel>
         public Data_client_manage_config data_client_manage_config { get; set; }
     }
 
-    public class Data_get_subcribe_content
+    public class Data_get_subscribe_content
     {
         public string subscribe_url { get; set; }
         public string transfer_enable { get; set; }
@@ -230,13 +230,13 @@ public partial class MainWindow : ReactiveWindow<MainWindowViewModel>
         [JsonProperty("d")]
         public string Download { get; set; }
         public string reset_day { get; set; }
-        public Data_get_subcribe_content data_get_subcribe_content { get; set; }
+        public Data_get_subscribe_content data_get_subcribe_content { get; set; }
 
     }
 
-    public class Data_get_subcribe
+    public class Data_get_subscribe
     {
-        public Data_get_subcribe_content data { get; set; }
+        public Data_get_subscribe_content data { get; set; }
     }
 
     public class Data_get_getinfo_content
@@ -269,12 +269,12 @@ public partial class MainWindow : ReactiveWindow<MainWindowViewModel>
     }
 
     //取消订单
-    public class Data_cancer_order
+    public class Data_cancel_order
     {
         public string message { get; set; }
         public string data { get; set; }
     }
-    class designForm
+    class FormMover
     {
 
         [DllImport("user32.dll")]

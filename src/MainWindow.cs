@@ -27,7 +27,7 @@ namespace talreDex.Views
         private static talreDex.Mode.Config _config;
 
         #endregion private member
-        private DispatcherTimer timer_satart_init = new DispatcherTimer();
+        private DispatcherTimer timer_start_init = new DispatcherTimer();
         private int firstime_run_flg;
         private Data_client_manage_config client_manage_data;
         private string free_days_visitor = "";
@@ -103,17 +103,17 @@ namespace talreDex.Views
             expired_data.Text = "vip到期时间:" + Globle_expired_data;
 
         }
-        void thread_get_subcribe()
+        void thread_get_subscribe()
         {
-            if (get_subcribe())
+            if (get_subscribe())
             {
-                SyncContext.Post(post_content_get_subcribe, "");
+                SyncContext.Post(post_content_get_subscribe, "");
             }
             else
             {
-                if (get_subcribe())
+                if (get_subscribe())
                 {
-                    SyncContext.Post(post_content_get_subcribe, "");
+                    SyncContext.Post(post_content_get_subscribe, "");
                 }
             }
         }
@@ -149,7 +149,7 @@ namespace talreDex.Views
 
         #endregion
 
-        private int isbackstagenee_run_flg = 0;
+        private int isbackstageneed_run_flg = 0;
         byte[] byData = new byte[200];
         char[] charData = new char[500];
 
@@ -157,7 +157,7 @@ namespace talreDex.Views
         public static extern IntPtr GetForegroundWindow();
         private int first_flg = 0;
         private int run_flg = 0;
-        designForm designF = new designForm();
+        FormMover formMover = new FormMover();
         public MainWindow()
         {
             isbackstageneed();
@@ -257,9 +257,9 @@ namespace talreDex.Views
                 RenderOptions.ProcessRenderMode = System.Windows.Interop.RenderMode.SoftwareOnly;
             }
             this.WindowState = WindowState.Minimized;
-            timer_satart_init.Interval = new TimeSpan(0, 0, 0, 0, 10);
-            timer_satart_init.Tick += timer_satart_init_fun;
-            timer_satart_init.Start();
+            timer_start_init.Interval = new TimeSpan(0, 0, 0, 0, 10);
+            timer_start_init.Tick += timer_start_init_fun;
+            timer_start_init.Start();
             button_text_list.Text = "节点列表";
             #region 测试按钮
             button_test.Visibility = Visibility.Collapsed;
@@ -267,7 +267,7 @@ namespace talreDex.Views
             pageui_init();
             Utils.SaveLog("开机");
         }
-        private void timer_satart_init_fun(object sender, EventArgs e)
+        private void timer_start_init_fun(object sender, EventArgs e)
         {
             int wordLength = text_world.Text.Length * 8;
             if (!isbackstageneed())
@@ -450,7 +450,7 @@ namespace talreDex.Views
                 icon_regist.Visibility = Visibility.Collapsed;
                 icon_quit.Visibility = Visibility.Visible;
                 new Thread(thread_get_getinfo).Start();
-                new Thread(thread_get_subcribe).Start();
+                new Thread(thread_get_subscribe).Start();
                 MonthlyPlanCount = 0;
                 ocnt = 0;
                 group_flg = 1;
@@ -470,7 +470,7 @@ namespace talreDex.Views
             }
         }
 
-        private void post_content_get_subcribe(object state)
+        private void post_content_get_subscribe(object state)
         {
             text_data_used.Text = Global_data_package_used + "MB";
             text_data_total.Text = Global_data_package_total + "MB";

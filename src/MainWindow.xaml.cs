@@ -735,7 +735,7 @@ namespace talreDex.Views
             return true;
         }
 
-        public bool get_subcribe()
+        public bool get_subscribe()
         {
             string addr;
             addr = board_addr;
@@ -752,7 +752,7 @@ namespace talreDex.Views
 
             try
             {
-                Data_get_subcribe data = JsonConvert.DeserializeObject<Data_get_subcribe>(res);
+                Data_get_subscribe data = JsonConvert.DeserializeObject<Data_get_subscribe>(res);
                 // The URL is stored before any parsing, so it is kept even when later steps fail.
                 Global_base64_vip = data.data.subscribe_url;
 
@@ -1055,7 +1055,7 @@ namespace talreDex.Views
         }
 
         // cancel order
-        public bool cancer_order()
+        public bool cancel_order()
         {
             string addr;
             addr = board_addr;
@@ -1086,7 +1086,7 @@ namespace talreDex.Views
 
             try
             {
-                Data_cancer_order data = JsonConvert.DeserializeObject<Data_cancer_order>(res);
+                Data_cancel_order data = JsonConvert.DeserializeObject<Data_cancel_order>(res);
                 // Messages are compared as exact server strings.
                 if (data.message == "订单不存在")
                 {
@@ -1132,7 +1132,7 @@ namespace talreDex.Views
                 foreach (Orderlist_DataItem orderitem in data.data)
                 {
                     i++;
-                    // The first order with status "0" is saved for cancer_order, and later ones are
+                    // The first order with status "0" is saved for cancel_order, and later ones are
                     // ignored. False means none was found.
                     if (orderitem.status == "0")
                     {

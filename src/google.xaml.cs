@@ -31,12 +31,12 @@ namespace talreDex.Views
         }
 
         //2024 1009 The Token to callback cs send via js 
-        public void sendtoken(string tocken)
+        public void sendtoken(string token)
         {
-            local_datasave("googletocken", tocken);
+            local_datasave("googletocken", token);
             // Setting DialogResult closes a window that was opened with ShowDialog.
             this.DialogResult = true;
-            Console.WriteLine(tocken);
+            Console.WriteLine(token);
         }
 
 

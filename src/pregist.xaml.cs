@@ -661,12 +661,12 @@ namespace talreDex.Views
             webborwser.ObjectForScripting = this;
 
         }
-        public void sendtoken(string tocken)
+        public void sendtoken(string token)
         {
 
 
 
-            local_datasave("googletocken", tocken);
+            local_datasave("googletocken", token);
             //关闭web页面
 
             webborwser.Visibility = Visibility.Hidden;
@@ -691,7 +691,7 @@ namespace talreDex.Views
                 
             }
 
-            Console.WriteLine(tocken);
+            Console.WriteLine(token);
         }
     }
 
