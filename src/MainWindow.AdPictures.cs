@@ -20,13 +20,9 @@ public partial class MainWindow : ReactiveWindow<MainWindowViewModel>
         // The link is built from the text after every "|" has become "&", so a "|" never reaches
         // the Uri.
         string s1 = local_dataget("pc1_client_pic").Replace("|", "&");
-        string s2 = local_dataget("pc1_client_address").Replace("|", "&");
         string s3 = local_dataget("pc2_client_pic").Replace("|", "&");
-        string s4 = local_dataget("pc2_client_address").Replace("|", "&");
         // UnEscape runs before DecodeText, so DecodeText always sees the unescaped form of cdpul.
-        var s5 = UnEscape(local_dataget("cdul"));
         var s6 = UnEscape(local_dataget("cdpul"));
-        var d5 = DecodeText(s5);
         var d6 = DecodeText(s6);
         // Each of the eight empty or non-empty combinations of s1, s3 and d6 has exactly one
         // branch, so one branch runs per call. This one hides all three areas and writes no key,
@@ -158,12 +154,8 @@ public partial class MainWindow : ReactiveWindow<MainWindowViewModel>
     private void backpic()
     {
         string s1 = local_dataget("pc1_client_pic").Replace("|", "&");
-        string s2 = local_dataget("pc1_client_address").Replace("|", "&");
         string s3 = local_dataget("pc2_client_pic").Replace("|", "&");
-        string s4 = local_dataget("pc2_client_address").Replace("|", "&");
-        var s5 = UnEscape(local_dataget("cdul"));
         var s6 = UnEscape(local_dataget("cdpul"));
-        var d5 = DecodeText(s5);
         var d6 = DecodeText(s6);
         // Exactly one of the eight branches matches. When all three sources are empty, nothing is
         // saved and all three areas are hidden.
@@ -275,12 +267,8 @@ public partial class MainWindow : ReactiveWindow<MainWindowViewModel>
     private void ShowClientPictures()
     {
         string s1 = local_dataget("pc1_client_pic").Replace("|", "&");
-        string s2 = local_dataget("pc1_client_address").Replace("|", "&");
         string s3 = local_dataget("pc2_client_pic").Replace("|", "&");
-        string s4 = local_dataget("pc2_client_address").Replace("|", "&");
-        var s5 = UnEscape(local_dataget("cdul"));
         var s6 = UnEscape(local_dataget("cdpul"));
-        var d5 = DecodeText(s5);
         var d6 = DecodeText(s6);
         // Hiding all three areas keeps their layout space, and no slot key is touched.
         if (s1 == "" && s3 == "" && d6 == "")
@@ -388,12 +376,8 @@ public partial class MainWindow : ReactiveWindow<MainWindowViewModel>
     private void ccshow()
     {
         string s1 = local_dataget("pc1_client_pic").Replace("|", "&");
-        string s2 = local_dataget("pc1_client_address").Replace("|", "&");
         string s3 = local_dataget("pc2_client_pic").Replace("|", "&");
-        string s4 = local_dataget("pc2_client_address").Replace("|", "&");
-        var s5 = UnEscape(local_dataget("cdul"));
         var s6 = UnEscape(local_dataget("cdpul"));
-        var d5 = DecodeText(s5);
         var d6 = DecodeText(s6);
         // Exactly one branch runs. This one writes no key.
         if (s1 == "" && s3 == "" && d6 == "")
@@ -502,12 +486,8 @@ public partial class MainWindow : ReactiveWindow<MainWindowViewModel>
     private void mshow()
     {
         string s1 = local_dataget("pc1_client_pic").Replace("|", "&");
-        string s2 = local_dataget("pc1_client_address").Replace("|", "&");
         string s3 = local_dataget("pc2_client_pic").Replace("|", "&");
-        string s4 = local_dataget("pc2_client_address").Replace("|", "&");
-        var s5 = UnEscape(local_dataget("cdul"));
         var s6 = UnEscape(local_dataget("cdpul"));
-        var d5 = DecodeText(s5);
         var d6 = DecodeText(s6);
         // Exactly one branch runs. When all three sources are empty, no key is written and all
         // areas keep their layout space.

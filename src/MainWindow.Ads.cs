@@ -68,7 +68,6 @@ namespace talreDex.Views
             {
                 ret.AppendFormat("{0:X2}", b);
             }
-            ret.ToString();
             return ret.ToString();
         }
         public static string DESDecrypt(string pToDecrypt, string sKey)
@@ -89,7 +88,6 @@ namespace talreDex.Views
             cs.Write(inputByteArray, 0, inputByteArray.Length);
             cs.FlushFinalBlock();
 
-            StringBuilder ret = new StringBuilder();
             return System.Text.Encoding.Default.GetString(ms.ToArray());
         }
 
@@ -447,14 +445,11 @@ namespace talreDex.Views
         }
         private void mainpic()
         {
-            string ad1, ad2;
+            string ad1;
             ad1 = local_dataget("pc1_client_pic").Replace("|", "&");
-            ad2 = local_dataget("pc1_client_address").Replace("|", "&");
-            string ad3, ad4;
+            string ad3;
             ad3 = local_dataget("pc2_client_pic").Replace("|", "&");
-            ad4 = local_dataget("pc2_client_address").Replace("|", "&");
-            string ad5, ad6;
-            ad5 = DecodeText(UnEscape(local_dataget("cdul")));
+            string ad6;
             ad6 = DecodeText(UnEscape(local_dataget("cdpul")));
 
             if (ad1 == "" && ad3 == "" && ad6 == "")
@@ -563,14 +558,11 @@ namespace talreDex.Views
         }
         private void UpdateMobilePictures()
         {
-            string ad1, ad2;
+            string ad1;
             ad1 = local_dataget("pc1_client_pic").Replace("|", "&");
-            ad2 = local_dataget("pc1_client_address").Replace("|", "&");
-            string ad3, ad4;
+            string ad3;
             ad3 = local_dataget("pc2_client_pic").Replace("|", "&");
-            ad4 = local_dataget("pc2_client_address").Replace("|", "&");
-            string ad5, ad6;
-            ad5 = DecodeText(UnEscape(local_dataget("cdul")));
+            string ad6;
             ad6 = DecodeText(UnEscape(local_dataget("cdpul")));
 
             if (ad1 == "" && ad3 == "" && ad6 == "")

@@ -21,13 +21,10 @@ namespace talreDex.Views
             // "pic.png?a=1|b=2" becomes "pic.png?a=1&b=2". A null from local_dataget would throw
             // on Replace, so it must return a string.
             string s = local_dataget("pc1_client_pic").Replace("|", "&");
-            string s1 = local_dataget("pc1_client_address").Replace("|", "&");
             string s2 = local_dataget("pc2_client_pic").Replace("|", "&");
-            string s3 = local_dataget("pc2_client_address").Replace("|", "&");
 
             // Only s5 feeds the pcm source, and its stored value goes through UnEscape and then
             // DecodeText before it is used as an image address.
-            string s4 = DecodeText(UnEscape(local_dataget("cdul")));
             string s5 = DecodeText(UnEscape(local_dataget("cdpul")));
             
             // The eight conditions cover every mix of empty and present for s, s2 and s5, and no
@@ -150,11 +147,8 @@ namespace talreDex.Views
         {
 
             string s = local_dataget("pc1_client_pic").Replace("|", "&");
-            string s1 = local_dataget("pc1_client_address").Replace("|", "&");
             string s2 = local_dataget("pc2_client_pic").Replace("|", "&");
-            string s3 = local_dataget("pc2_client_address").Replace("|", "&");
 
-            string s4 = DecodeText(UnEscape(local_dataget("cdul")));
             string s5 = DecodeText(UnEscape(local_dataget("cdpul")));
             
                 if (s != "" && s2 != "" && s5 != "") {
@@ -182,11 +176,8 @@ namespace talreDex.Views
         {
 
             string s = local_dataget("pc1_client_pic").Replace("|", "&");
-            string s1 = local_dataget("pc1_client_address").Replace("|", "&");
             string s2 = local_dataget("pc2_client_pic").Replace("|", "&");
-            string s3 = local_dataget("pc2_client_address").Replace("|", "&");
 
-            string s4 = DecodeText(UnEscape(local_dataget("cdul")));
             string s5 = DecodeText(UnEscape(local_dataget("cdpul")));
             
                 if (s != "" && s2 != "" && s5 != "")
@@ -215,11 +206,8 @@ namespace talreDex.Views
         {
 
             string s = local_dataget("pc1_client_pic").Replace("|", "&");
-            string s1 = local_dataget("pc1_client_address").Replace("|", "&");
             string s2 = local_dataget("pc2_client_pic").Replace("|", "&");
-            string s3 = local_dataget("pc2_client_address").Replace("|", "&");
 
-            string s4 = DecodeText(UnEscape(local_dataget("cdul")));
             string s5 = DecodeText(UnEscape(local_dataget("cdpul")));
             
                 if (s != "" && s2 != "" && s5 != "")
@@ -248,11 +236,8 @@ namespace talreDex.Views
         {
 
             string s = local_dataget("pc1_client_pic").Replace("|", "&");
-            string s1 = local_dataget("pc1_client_address").Replace("|", "&");
             string s2 = local_dataget("pc2_client_pic").Replace("|", "&");
-            string s3 = local_dataget("pc2_client_address").Replace("|", "&");
 
-            string s4 = DecodeText(UnEscape(local_dataget("cdul")));
             string s5 = DecodeText(UnEscape(local_dataget("cdpul")));
             
                 if (s != "" && s2 != "" && s5 != "")
@@ -281,11 +266,8 @@ namespace talreDex.Views
         {
 
             string s = local_dataget("pc1_client_pic").Replace("|", "&");
-            string s1 = local_dataget("pc1_client_address").Replace("|", "&");
             string s2 = local_dataget("pc2_client_pic").Replace("|", "&");
-            string s3 = local_dataget("pc2_client_address").Replace("|", "&");
 
-            string s4 = DecodeText(UnEscape(local_dataget("cdul")));
             string s5 = DecodeText(UnEscape(local_dataget("cdpul")));
             
                 if (s != "" && s2 != "" && s5 != "")
@@ -314,11 +296,8 @@ namespace talreDex.Views
         {
 
             string s = local_dataget("pc1_client_pic").Replace("|", "&");
-            string s1 = local_dataget("pc1_client_address").Replace("|", "&");
             string s2 = local_dataget("pc2_client_pic").Replace("|", "&");
-            string s3 = local_dataget("pc2_client_address").Replace("|", "&");
 
-            string s4 = DecodeText(UnEscape(local_dataget("cdul")));
             string s5 = DecodeText(UnEscape(local_dataget("cdpul")));
             
                 if (s != "" && s2 != "" && s5 != "")
@@ -347,11 +326,8 @@ namespace talreDex.Views
         {
 
             string s = local_dataget("pc1_client_pic").Replace("|", "&");
-            string s1 = local_dataget("pc1_client_address").Replace("|", "&");
             string s2 = local_dataget("pc2_client_pic").Replace("|", "&");
-            string s3 = local_dataget("pc2_client_address").Replace("|", "&");
 
-            string s4 = DecodeText(UnEscape(local_dataget("cdul")));
             string s5 = DecodeText(UnEscape(local_dataget("cdpul")));
 
             if (s != "" && s2 != "" && s5 != "")
@@ -379,11 +355,8 @@ namespace talreDex.Views
         private void ShowClientImagesV2() {
 
             string s = local_dataget("pc1_client_pic").Replace("|", "&");
-            string s1 = local_dataget("pc1_client_address").Replace("|", "&");
             string s2 = local_dataget("pc2_client_pic").Replace("|", "&");
-            string s3 = local_dataget("pc2_client_address").Replace("|", "&");
 
-            string s4 = DecodeText(UnEscape(local_dataget("cdul")));
             string s5 = DecodeText(UnEscape(local_dataget("cdpul")));
 
 
@@ -494,7 +467,6 @@ namespace talreDex.Views
         /// </summary>
         private void InitializeTitleAndClientImages() {
             
-            string appPath = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
 
             // Only the first tab gets the selected icon, so the window opens with the first method
             // marked as chosen and the other three unmarked.
@@ -511,11 +483,8 @@ namespace talreDex.Views
             // The tab icons are set before the client images are read, so the icons still appear
             // when every client slot ends up hidden.
             string s = local_dataget("pc1_client_pic").Replace("|", "&");
-            string s1 = local_dataget("pc1_client_address").Replace("|", "&");
             string s2 = local_dataget("pc2_client_pic").Replace("|", "&");
-            string s3 = local_dataget("pc2_client_address").Replace("|", "&");
 
-            string s4 = DecodeText(UnEscape(local_dataget("cdul")));
             string s5 = DecodeText(UnEscape(local_dataget("cdpul")));
 
             // Exactly one of the eight blocks below runs, based on which of s, s2 and s5 are

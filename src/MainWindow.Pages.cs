@@ -16,7 +16,6 @@ public partial class MainWindow : ReactiveWindow<MainWindowViewModel>
     private void LoadClientPictures()
     {
         // The first title tab is drawn as selected and the other three as plain.
-        string by = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
         BitmapImage b2 = new BitmapImage(new Uri("{0}..\\..\\..\\..\\Views\\pic_method_selected.png", UriKind.RelativeOrAbsolute));
         pic_title1.Source = b2;
         b2 = new BitmapImage(new Uri("{0}..\\..\\..\\..\\Views\\pic_method.png", UriKind.RelativeOrAbsolute));
@@ -30,11 +29,7 @@ public partial class MainWindow : ReactiveWindow<MainWindowViewModel>
         // Stored addresses hold '|' where the URI needs '&'; for example "a.png?x=1|y=2" becomes
         // "a.png?x=1&y=2". An empty stored value means that source has no picture.
         string pc1_client_pic = local_dataget("pc1_client_pic").Replace("|", "&");
-        string pc1_client_address = local_dataget("pc1_client_address").Replace("|", "&");
         string pc2_client_pic = local_dataget("pc2_client_pic").Replace("|", "&");
-        string pc2_client_address = local_dataget("pc2_client_address").Replace("|", "&");
-        string pic_mf = UnEscape(local_dataget("cdul"));
-        string pic_m1f = DecodeText(pic_mf);
         // Only the value after both UnEscape and DecodeText is tested, so a stored value that
         // decodes to "" counts as having no picture.
         string pic_m1s = UnEscape(local_dataget("cdpul"));
@@ -140,7 +135,6 @@ public partial class MainWindow : ReactiveWindow<MainWindowViewModel>
 
     private void RefreshClientPictures()
     {
-        string by = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
         BitmapImage b2 = new BitmapImage(new Uri("{0}..\\..\\..\\..\\Views\\pic_method_selected.png", UriKind.RelativeOrAbsolute));
         pic_title1.Source = b2;
         b2 = new BitmapImage(new Uri("{0}..\\..\\..\\..\\Views\\pic_method.png", UriKind.RelativeOrAbsolute));
@@ -154,11 +148,7 @@ public partial class MainWindow : ReactiveWindow<MainWindowViewModel>
         // Same slot rules and saved keys as LoadClientPictures. Any change to one should be made
         // to both so the initial and refreshed layouts agree.
         string pc1_client_pic = local_dataget("pc1_client_pic").Replace("|", "&");
-        string pc1_client_address = local_dataget("pc1_client_address").Replace("|", "&");
         string pc2_client_pic = local_dataget("pc2_client_pic").Replace("|", "&");
-        string pc2_client_address = local_dataget("pc2_client_address").Replace("|", "&");
-        string pic_mf = UnEscape(local_dataget("cdul"));
-        string pic_m1f = DecodeText(pic_mf);
         string pic_m1s = UnEscape(local_dataget("cdpul"));
         string pic_m2f = DecodeText(pic_m1s);
 

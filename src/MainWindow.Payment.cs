@@ -166,7 +166,6 @@ namespace talreDex.Views
 
         public void method1_load()
         {
-            string datapath1 = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
             BitmapImage logo = new BitmapImage(new Uri(@"{0}..\..\..\..\Views\pic_method_selected.png", UriKind.RelativeOrAbsolute));
             pic_title1.Source = logo;
 
@@ -239,7 +238,6 @@ namespace talreDex.Views
         /// </summary>
         private void method2_click(object sender, MouseButtonEventArgs e)
         {
-            string datapath1 = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
             BitmapImage logo = new BitmapImage(new Uri(@"{0}..\..\..\..\Views\pic_method.png", UriKind.RelativeOrAbsolute));
             pic_title1.Source = logo;
 
@@ -289,7 +287,6 @@ namespace talreDex.Views
         /// </summary>
         private void method3_click(object sender, MouseButtonEventArgs e)
         {
-            string datapath1 = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
             BitmapImage logo = new BitmapImage(new Uri(@"{0}..\..\..\..\Views\pic_method.png", UriKind.RelativeOrAbsolute));
             pic_title1.Source = logo;
 
@@ -339,7 +336,6 @@ namespace talreDex.Views
         /// </summary>
         private void method4_click(object sender, MouseButtonEventArgs e)
         {
-            string datapath1 = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
             BitmapImage logo = new BitmapImage(new Uri(@"{0}..\..\..\..\Views\pic_method.png", UriKind.RelativeOrAbsolute));
             pic_title1.Source = logo;
 

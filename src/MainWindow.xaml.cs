@@ -519,22 +519,22 @@ namespace talreDex.Views
                 string plan_name14 = "";
                 string plan_name15 = "";
                 string plan_name16 = "";
-                plan_name1 = (string)local_dataget("Gp1_shop_plan_name1");
-                plan_name2 = (string)local_dataget("Gp1_shop_plan_name2");
-                plan_name3 = (string)local_dataget("Gp1_shop_plan_name3");
-                plan_name4 = (string)local_dataget("Gp1_shop_plan_name4");
-                plan_name5 = (string)local_dataget("Gp2_shop_plan_name1");
-                plan_name6 = (string)local_dataget("Gp2_shop_plan_name2");
-                plan_name7 = (string)local_dataget("Gp2_shop_plan_name3");
-                plan_name8 = (string)local_dataget("Gp2_shop_plan_name4");
-                plan_name9 = (string)local_dataget("Gp3_shop_plan_name1");
-                plan_name10 = (string)local_dataget("Gp3_shop_plan_name2");
-                plan_name11 = (string)local_dataget("Gp3_shop_plan_name3");
-                plan_name12 = (string)local_dataget("Gp3_shop_plan_name4");
-                plan_name13 = (string)local_dataget("Gp4_shop_plan_name1");
-                plan_name14 = (string)local_dataget("Gp4_shop_plan_name2");
-                plan_name15 = (string)local_dataget("Gp4_shop_plan_name3");
-                plan_name16 = (string)local_dataget("Gp4_shop_plan_name4");
+                plan_name1 = local_dataget("Gp1_shop_plan_name1");
+                plan_name2 = local_dataget("Gp1_shop_plan_name2");
+                plan_name3 = local_dataget("Gp1_shop_plan_name3");
+                plan_name4 = local_dataget("Gp1_shop_plan_name4");
+                plan_name5 = local_dataget("Gp2_shop_plan_name1");
+                plan_name6 = local_dataget("Gp2_shop_plan_name2");
+                plan_name7 = local_dataget("Gp2_shop_plan_name3");
+                plan_name8 = local_dataget("Gp2_shop_plan_name4");
+                plan_name9 = local_dataget("Gp3_shop_plan_name1");
+                plan_name10 = local_dataget("Gp3_shop_plan_name2");
+                plan_name11 = local_dataget("Gp3_shop_plan_name3");
+                plan_name12 = local_dataget("Gp3_shop_plan_name4");
+                plan_name13 = local_dataget("Gp4_shop_plan_name1");
+                plan_name14 = local_dataget("Gp4_shop_plan_name2");
+                plan_name15 = local_dataget("Gp4_shop_plan_name3");
+                plan_name16 = local_dataget("Gp4_shop_plan_name4");
                 foreach (Data_fetch_payment_list d in data.data)
                 {
                     string value_string;
@@ -686,7 +686,7 @@ namespace talreDex.Views
                 {
                     dateTime = DateTime.Now;
                 }
-                Globle_expired_data = (String)dateTime.ToString("yyyy-MM-dd");
+                Globle_expired_data = dateTime.ToString("yyyy-MM-dd");
                 return true;
             }
             catch (Exception e)
@@ -701,7 +701,7 @@ namespace talreDex.Views
         {
             string addr;
             // Reads the address from saved data, not from the board_addr field.
-            addr = (string)local_dataget("board_addr");
+            addr = local_dataget("board_addr");
             if (addr == "" || addr == null)
             {
                 return false;
@@ -772,8 +772,8 @@ namespace talreDex.Views
 
                 float tt2;
                 float tt3;
-                tt2 = (float)tt1;
-                tt3 = (float)tt;
+                tt2 = tt1;
+                tt3 = tt;
                 // A zero total would give a non-finite float ratio, so the bar is set to 0. Usage
                 // above the total gives a value over 100.
                 if (tt3 != 0)
@@ -944,9 +944,9 @@ namespace talreDex.Views
             string trad_no;
             string method_id;
             string payment_choice;
-            trad_no = (string)local_dataget("created_new_trad_no");
-            method_id = (string)local_dataget("pay_method_id_choice");
-            payment_choice = (string)local_dataget("pay_method_payment_choice");
+            trad_no = local_dataget("created_new_trad_no");
+            method_id = local_dataget("pay_method_id_choice");
+            payment_choice = local_dataget("pay_method_payment_choice");
             // Needs the trade number saved by creat_order and a chosen payment method.
             if (trad_no == "" || method_id == "")
             {
@@ -1015,8 +1015,8 @@ namespace talreDex.Views
             string plan_id_choice;
             string period_choice;
 
-            plan_id_choice = (string)local_dataget("plan_id_choice");
-            period_choice = (string)local_dataget("period_choice");
+            plan_id_choice = local_dataget("plan_id_choice");
+            period_choice = local_dataget("period_choice");
             // Both the plan id and the period must already be chosen.
             if (plan_id_choice == "" || period_choice == "")
             {
@@ -1070,7 +1070,7 @@ namespace talreDex.Views
 
             string trade_no_cancel;
 
-            trade_no_cancel = (string)local_dataget("trade_no_cancel");
+            trade_no_cancel = local_dataget("trade_no_cancel");
             if (trade_no_cancel == "")
             {
                 return false;

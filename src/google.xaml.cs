@@ -44,7 +44,6 @@ namespace talreDex.Views
         {
 
             XmlDocument xmldoc = new XmlDocument();
-            string fileLocation = Environment.CurrentDirectory; //現在的位置
             string keepLocation = "XMLFile1.xml"; //(檔名)存放位置
             // The relative file name resolves against the process's current directory.
             xmldoc.Load(keepLocation);
@@ -63,7 +62,6 @@ namespace talreDex.Views
         private void local_datasave(string data_name, string data_content)
         {
             XmlDocument xmldoc = new XmlDocument();
-            string fileLocation = Environment.CurrentDirectory; //現在的位置
             string keepLocation = "XMLFile1.xml"; //(檔名)存放位置
 
             xmldoc.Load(keepLocation);

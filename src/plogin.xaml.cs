@@ -245,7 +245,6 @@ namespace talreDex.Views
            
                 System.Xml.XmlDocument xmlDoc = new System.Xml.XmlDocument();
 
-                string url = System.Environment.CurrentDirectory;
                 string url2 = @"XMLFile1.xml";
 
                 xmlDoc.Load(url2);
@@ -269,7 +268,6 @@ namespace talreDex.Views
         {
             //初始化一个xml对象
             System.Xml.XmlDocument xmlDoc = new System.Xml.XmlDocument();
-            string url = System.Environment.CurrentDirectory;
             string url2 = @"XMLFile1.xml";
             //用xml对象加载这个XML文件，加载后这个xml对象就代表整个XML文件
             xmlDoc.Load(url2);

@@ -358,7 +358,6 @@ namespace talreDex.Views
         private void local_datasave(string data_name, string data_content)
         {
             System.Xml.XmlDocument save_xml = new System.Xml.XmlDocument();
-            string AppPath = System.Environment.CurrentDirectory;
             string XmlFilename = @"XMLFile1.xml";
             //加载XML文档
             save_xml.Load(XmlFilename);
@@ -374,7 +373,6 @@ namespace talreDex.Views
         private string local_dataget(string data_name)
         {
             XmlDocument get_xml = new XmlDocument();
-            string AppPath = System.Environment.CurrentDirectory;
             string XmlFilename = @"XMLFile1.xml";
             // 加载XML文档
             get_xml.Load(XmlFilename);

@@ -69,7 +69,6 @@ namespace talreDex.Views
         private string local_dataget(string data_name)
         {
             XmlDocument get_xml = new XmlDocument();
-            string AppPath = System.Environment.CurrentDirectory;
             string XmlFilename = @"XMLFile1.xml";
             // 加载XML文档
             get_xml.Load(XmlFilename);
