@@ -37,7 +37,7 @@ namespace talreDex.Views
         private string gc_number = "";
         private string commercial_number = "";
         private string mainpage_word = "";
-        private string Globle_expired_data = "";
+        private string Global_expired_data = "";
         private string Global_base64_vip = "";
         private string Global_data_package_total = "";
         private string Global_data_package_used = "";
@@ -99,8 +99,8 @@ namespace talreDex.Views
         private void post_content_get_getinfo(object state)
         {
 
-            local_datasave("expired_at", Globle_expired_data);
-            expired_data.Text = "vip到期时间:" + Globle_expired_data;
+            local_datasave("expired_at", Global_expired_data);
+            expired_data.Text = "vip到期时间:" + Global_expired_data;
 
         }
         void thread_get_subscribe()

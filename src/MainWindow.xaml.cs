@@ -669,7 +669,7 @@ namespace talreDex.Views
             var res = JsonSend(addr, jss, "GET", "application/json");
 
             // A null or non-numeric expired_at makes long.Parse throw. The method then returns
-            // false and leaves Globle_expired_data as it was.
+            // false and leaves Global_expired_data as it was.
             try
             {
                 Data_get_getinfo data = JsonConvert.DeserializeObject<Data_get_getinfo>(res);
@@ -686,7 +686,7 @@ namespace talreDex.Views
                 {
                     dateTime = DateTime.Now;
                 }
-                Globle_expired_data = dateTime.ToString("yyyy-MM-dd");
+                Global_expired_data = dateTime.ToString("yyyy-MM-dd");
                 return true;
             }
             catch (Exception e)
