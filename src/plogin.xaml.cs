@@ -73,8 +73,8 @@ namespace talreDex.Views
         private void Button_Click(object sender, RoutedEventArgs e)
         {
 
-            if (email_formate_check(login_emailaddr.Text) == false) { return; }
-            if (password_formate_check(login_password.Text) == false) { return; }
+            if (email_format_check(login_emailaddr.Text) == false) { return; }
+            if (password_format_check(login_password.Text) == false) { return; }
 
             tips.Text = local_dataget("board_addr");
              if (login(local_dataget("board_addr")) == true)
@@ -87,7 +87,7 @@ namespace talreDex.Views
             }
         }
 
-        public bool password_formate_check(string password)
+        public bool password_format_check(string password)
         {
             if (password.Length < 8)
             {
@@ -96,7 +96,7 @@ namespace talreDex.Views
             }
             return true;
         }
-        public bool email_formate_check(string email)
+        public bool email_format_check(string email)
         {
             Regex tel = new Regex(@"^(\w)+(\.\w+)*@(\w)+([-.]\w+)*\.\w+$");
             if (tel.IsMatch(email))

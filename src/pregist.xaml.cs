@@ -125,9 +125,9 @@ namespace talreDex.Views
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            if(!email_formate_check(regist_emailaddr.Text)) { return; }
-            if(!password_formate_check(regist_password1.Text)) { return; }
-            if (!password_formate_check(regist_password2.Text)) { return; }
+            if(!email_format_check(regist_emailaddr.Text)) { return; }
+            if(!password_format_check(regist_password1.Text)) { return; }
+            if (!password_format_check(regist_password2.Text)) { return; }
             if (regist_password1.Text != regist_password2.Text) 
             {
                 rtips.Text = "两次输入密码不一致";
@@ -165,7 +165,7 @@ namespace talreDex.Views
 
         }
 
-        public bool password_formate_check(string password) 
+        public bool password_format_check(string password) 
         {
             if (password.Length < 8)
             {
@@ -175,7 +175,7 @@ namespace talreDex.Views
             return true;
         }
 
-        public bool email_formate_check(string email) 
+        public bool email_format_check(string email) 
         {
             Regex reg = new Regex("^(\\w)+(\\.\\w+)*@(\\w)+([-.]\\w+)*\\.\\w+$");
             if (reg.IsMatch(email))
@@ -292,7 +292,7 @@ namespace talreDex.Views
 
         private void button_veryfy_Click(object sender, RoutedEventArgs e)
         {
-            if (!email_formate_check(regist_emailaddr.Text)) { return; }
+            if (!email_format_check(regist_emailaddr.Text)) { return; }
      
             //执行google验证
             if (local_dataget("isRecaptcha") == "1" || local_dataget("is_recaptcha") == "1")

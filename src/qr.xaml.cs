@@ -31,8 +31,8 @@ namespace talreDex.Views
 
             img_qr.Source = ToBitmapImage(bitmap);
 
-            decimal newint = decimal.Parse(local_dataget("pay_method_price_choice"))/100;
-            payprice.Text = "支付金额：￥ " + newint.ToString();
+            decimal price = decimal.Parse(local_dataget("pay_method_price_choice"))/100;
+            payprice.Text = "支付金额：￥ " + price.ToString();
 
             string? iconurl = local_dataget("pay_method_icon_choice");
             if (iconurl != null && iconurl != "")
